@@ -28,16 +28,16 @@ public static class CompDeepScanner_DoFind_Patch
             ThingDef thingDef = ChooseLumpThingDef();
 
             // Build lump size
-            int num = Mathf.CeilToInt(thingDef.deepLumpSizeRange.RandomInRange);
+            int lumpSize = Mathf.CeilToInt(thingDef.deepLumpSizeRange.RandomInRange);
             bool placed = false;
 
             // Each lump cell is checked on its own, so a lump may be only partly placed; one
             // accepted cell is enough.
-            foreach (IntVec3 item in GridShapeMaker.IrregularLump(localTargetCell, map, num))
+            foreach (IntVec3 cell in GridShapeMaker.IrregularLump(localTargetCell, map, lumpSize))
             {
-                if (CanScatterAt(item, map) && !item.InNoBuildEdgeArea(map) && !IsMountainCell(item, map))
+                if (CanScatterAt(cell, map) && !cell.InNoBuildEdgeArea(map) && !IsMountainCell(cell, map))
                 {
-                    map.deepResourceGrid.SetAt(item, thingDef, thingDef.deepCountPerCell);
+                    map.deepResourceGrid.SetAt(cell, thingDef, thingDef.deepCountPerCell);
                     placed = true;
                 }
             }
