@@ -1,7 +1,6 @@
 using HarmonyLib;
 using RimWorld;
 using System.Linq;
-using UnityEngine;
 using Verse;
 
 namespace Smart_Ground_Penetrating_Scanner;
@@ -28,7 +27,7 @@ public static class CompDeepScanner_DoFind_Patch
             ThingDef thingDef = ChooseLumpThingDef();
 
             // Build lump size
-            int lumpSize = Mathf.CeilToInt(thingDef.deepLumpSizeRange.RandomInRange);
+            int lumpSize = thingDef.deepLumpSizeRange.RandomInRange;
             bool placed = false;
 
             // Each lump cell is checked on its own, so a lump may be only partly placed; one
