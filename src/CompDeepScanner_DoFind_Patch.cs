@@ -1,6 +1,5 @@
 using HarmonyLib;
 using RimWorld;
-using System.Linq;
 using Verse;
 
 namespace Smart_Ground_Penetrating_Scanner;

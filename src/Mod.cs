@@ -1,6 +1,4 @@
 using HarmonyLib;
-using RimWorld;
-using UnityEngine;
 using Verse;
 
 namespace Smart_Ground_Penetrating_Scanner;
